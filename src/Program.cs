@@ -75,7 +75,6 @@ namespace KillExecutor
         {
             System.Net.IPEndPoint ipe = null;
             System.Net.Sockets.Socket server = null;
-            int numPacketSend = 0;
 
             try
             {
@@ -85,7 +84,7 @@ namespace KillExecutor
 
                 System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
                 byte[] byteGetData = asciiEncoding.GetBytes("/Release Executor");
-                numPacketSend = server.Send(byteGetData); 
+                server.Send(byteGetData);
             }
             catch (Exception ex)
             {
