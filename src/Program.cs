@@ -101,7 +101,6 @@ namespace KillExecutor
                     server.Dispose();
                     server = null;
                 }
-                server = null;
             }
         }
     }
