@@ -82,8 +82,7 @@ namespace KillExecutor
                 server = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 server.Connect(ipe);
 
-                System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
-                byte[] byteGetData = asciiEncoding.GetBytes("/Release Executor");
+                byte[] byteGetData = System.Text.Encoding.ASCII.GetBytes("/Release Executor");
                 server.Send(byteGetData);
             }
             catch (Exception ex)
